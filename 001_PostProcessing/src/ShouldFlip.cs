@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Flag only; other scripts read it.
+/// </summary>
+public class ShouldFlip : MonoBehaviour {
+
+    public bool shouldFlip;
+}
