@@ -95,6 +95,14 @@ public class Tramp : MonoBehaviour {
 	int walkCount;
 
 	/// <summary>
+	/// Published before any Start, since GameManager.Start (which runs first) moves and saves the
+	/// tramp.
+	/// </summary>
+	void Awake () {
+		theTramp = this;
+	}
+
+	/// <summary>
 	/// Cache the status bars and their starting scale and colour once. Every later bar update
 	/// scales from these values, so a bar at full width stands for 100.
 	/// </summary>

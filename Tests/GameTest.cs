@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Before each test: the world is reset, the game's static fields are put back to their starting
+/// values (taken once, before any game code runs), PlayerPrefs point at a fresh file and the scenes
+/// that Game builds are registered.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    static readonly List<KeyValuePair<FieldInfo, object>> s_Statics = new List<KeyValuePair<FieldInfo, object>>();
+    readonly string m_Prefs = Path.GetTempFileName();
+
+    static GameTest()
+    {
+        foreach (Type t in typeof(Program).Assembly.GetTypes())
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!f.IsLiteral && !f.IsInitOnly && !t.ContainsGenericParameters)
+                    s_Statics.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
+    }
+
+    protected GameTest()
+    {
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        Engine.Reset();
+        foreach (KeyValuePair<FieldInfo, object> s in s_Statics) s.Key.SetValue(null, s.Value);
+        Engine.PrefsPath = m_Prefs;
+        Scenes.Register();
+    }
+
+    public void Dispose() { File.Delete(m_Prefs); }
+
+    protected static void Wait(double seconds) { Engine.Run(seconds); }
+
+    protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+    protected static string TextOf(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
+
+    protected static void NoErrors() { Assert.Equal(new string[0], Engine.Errors.ToArray()); }
+
+    /// <summary>Reads or sets a script's private field.</summary>
+    protected static T Field<T>(object target, string name)
+    {
+        return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+    }
+
+    protected static void SetField(object target, string name, object value)
+    {
+        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+    }
+}
