@@ -574,7 +574,7 @@ public static class Scenes
             perk.thePerk = (PerkButton.perkType)perkTypes.GetValue(i);
             perk.buttonImage = b.gameObject.AddComponent<Image>();
             perk.descriptionText = perkInfo;
-            perk.questionMarkText = Label("QuestionMark", b.gameObject);
+            perk.questionMarkText = Label(b.name + "Mark", b.gameObject);
             perk.lockedImage = Art("locked");
             perk.unlockedImages = perkImages;
             Hover(b.gameObject, perk.updateInfo, perk.ResetText);
@@ -591,7 +591,7 @@ public static class Scenes
             item.theItem = itemTypes[i];
             item.buttonImage = b.gameObject.AddComponent<Image>();
             item.descriptionText = itemInfo;
-            item.questionMarkText = Label("QuestionMark", b.gameObject);
+            item.questionMarkText = Label(b.name + "Mark", b.gameObject);
             item.lockedImage = Art("locked");
             item.unlockedImages = new[] { Art("item" + itemTypes[i]) };
             Hover(b.gameObject, item.changeText, item.mouseExited);
