@@ -27,7 +27,8 @@ namespace UnityEngine
         }
         public static bool operator !=(Object x, Object y) { return !(x == y); }
         public static implicit operator bool(Object o) { return o != null; }
-        public override bool Equals(object o) { return o is Object other ? this == other : o == null && m_Destroyed; }
+        /// <summary>By reference, so lists find the very object even once it is destroyed.</summary>
+        public override bool Equals(object o) { return o is Object other ? ReferenceEquals(this, other) : o == null && m_Destroyed; }
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name; }
 
