@@ -106,6 +106,9 @@ namespace UnityEngine
         public static void Frame()
         {
             s_Frame++;
+            // A destroy asked for between frames (a host's UI click stands for one inside the last
+            // frame) took effect at that frame's end, before the scene it asked for loads.
+            ProcessDestroys();
             if (s_PendingScene >= 0) LoadNow(s_PendingScene);
 
             s_DeltaTime = (float)(FrameTime * s_TimeScale);
