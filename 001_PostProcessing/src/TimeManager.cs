@@ -206,6 +206,7 @@ public class TimeManager : MonoBehaviour
             if (GameManager.theGameManager.dayCount > 2)
             {
                 PlayerPrefs.DeleteAll();
+                Destroy(GameManager.theGameManager.gameObject);
                 UnityEngine.SceneManagement.SceneManager.LoadScene(2);
             }
             if (GameManager.theGameManager.dayCount > 4)
