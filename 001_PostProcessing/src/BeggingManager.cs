@@ -268,6 +268,11 @@ public class BeggingManager : MonoBehaviour
 						eventText.text = "THE DAY IS OVER\n\n SHOP";
 						eventText.enabled = true;
 					}
+					else if (!FindObjectOfType<Manager>().deathsceneShowing)
+					{
+						FindObjectOfType<Manager>().deathsceneShowing = true;
+						FindObjectOfType<Manager>().StartCoroutine("deathWait");
+					}
 				}
 
 				// This runs on a frame after menuDone has hidden eventText. The deadline becomes
