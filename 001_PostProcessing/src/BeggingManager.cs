@@ -461,6 +461,7 @@ public class BeggingManager : MonoBehaviour
 
 			manager.fadeSprite.StopAllCoroutines();
 			manager.fadeSprite.StartCoroutine(manager.fadeSprite.fadeColour(Color.clear));
+			Destroy(GameManager.theGameManager.gameObject);
 			Application.LoadLevel(1);
 		}
 		
