@@ -362,8 +362,8 @@ public class TimeManager : MonoBehaviour
 
     /// <summary>
     /// Lamps are found by the "lampLight" tag on every call. The sequence takes 0.8 s. changeSprite
-    /// is called five times, an odd number, so each lamp sprite ends up flipped once from where it
-    /// started.
+    /// is called five times, an odd number, so at the end a sprite that does not show the state
+    /// asked for is flipped once more.
     /// </summary>
     IEnumerator lampSwitch(bool switchOn)
     {
@@ -450,6 +450,13 @@ public class TimeManager : MonoBehaviour
             for (int i = 0; i < lampLights.Length; i++)
             {
                 lampLights[i].enabled = false;
+            }
+        }
+        for (int i = 0; i < theLampSwitches.Length; i++)
+        {
+            if ((theLampSwitches[i].theRenderer.sprite == theLampSwitches[i].on) != switchOn)
+            {
+                theLampSwitches[i].changeSprite();
             }
         }
     }
