@@ -42,7 +42,7 @@ public class PopUpMessage : MonoBehaviour {
 			break;
 		}
 
-		//Pause the game for 1 second
+		//Pause the game after 1 second, until the pop-up is closed
 		StartCoroutine("TimeWait");
 
 	}
@@ -175,6 +175,7 @@ public class PopUpMessage : MonoBehaviour {
 
 	//Animate the scaling down + destroy the pop-up
 	IEnumerator hide() {
+		StopCoroutine("TimeWait"); // closing within the first second must not pause the game afterwards
 		iTween.ScaleTo(gameObject,new Vector3(0,0,0),0.3f);
 		iTween.ColorTo(gameObject,Color.clear,0.3f);
 		// Waits longer than the 0.3s tweens so they finish before the object is destroyed.
