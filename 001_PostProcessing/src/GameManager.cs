@@ -635,10 +635,9 @@ public class GameManager : MonoBehaviour {
 
         if (waitingToAwardPerk == false && awardedPerkList.Count > 0)
         {
-            // Takes the newest queued perk first, so queued perks come out in last-in, first-out
-            // order.
-            AwardPerk(awardedPerkList[awardedPerkList.Count - 1]);
-            awardedPerkList.RemoveAt(awardedPerkList.Count - 1);
+            // Takes the oldest queued perk first, so queued perks come out in the order awarded.
+            AwardPerk(awardedPerkList[0]);
+            awardedPerkList.RemoveAt(0);
         } else if (awardedPerkList.Count > 0)
         {
             StartCoroutine("PerkCheckWait");
