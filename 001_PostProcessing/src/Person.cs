@@ -381,7 +381,7 @@ public class Person : MonoBehaviour {
         }
         someoneIsTalking = false;
 
-        if (talkCount == 1)
+        if (talkCount == 2)
         {
             int chance = Random.Range(1, 10);
             if (chance > 7)
@@ -394,7 +394,7 @@ public class Person : MonoBehaviour {
             }
         }
 
-        if (talkCount == 2)
+        if (talkCount == 3)
         {
             int chance = Random.Range(1, 10);
             if (chance > 7)
