@@ -107,9 +107,8 @@ public class GameManager : MonoBehaviour {
             DontDestroyOnLoad(this.gameObject);
 
             theScenes = new GameObject[MAX_SCENES];
-            // Time.deltaTime is under one second, so this cast gives 0 in practice; loadGame
-            // replaces it with the saved seed when a save exists.
-            theRandomSeed = (int)Time.deltaTime;
+            // A new seed for a new city; loadGame replaces it with the saved seed when a save exists.
+            theRandomSeed = Random.Range(int.MinValue, int.MaxValue);
 
             loadGame();
             createLevelData();
@@ -121,6 +120,8 @@ public class GameManager : MonoBehaviour {
         // Cleared so createLevelData, which returns early once sceneHasLoaded is set, builds the
         // new city.
         sceneHasLoaded = false;
+        // Saved now so that loadGame, on the reload, restores today's stats.
+        saveGame();
         StartCoroutine("MoveToNewArea");
     }
 
@@ -136,38 +137,30 @@ public class GameManager : MonoBehaviour {
             t += Time.deltaTime;
         }
 
-        // GenerateNewCity runs here, at subscription time, and returns null, so the new seed and
-        // NewStartWait start before the scene loads and nothing is actually added to sceneLoaded.
-        SceneManager.sceneLoaded += GenerateNewCity();
+        SceneManager.sceneLoaded += GenerateNewCity;
         SceneManager.LoadScene(1);
     }
 
-    UnityEngine.Events.UnityAction<Scene, LoadSceneMode> GenerateNewCity()
+    void GenerateNewCity(Scene scene, LoadSceneMode mode)
     {
         movedToNewCity = true;
-        theRandomSeed = (int)Time.deltaTime;
+        theRandomSeed = Random.Range(int.MinValue, int.MaxValue);
 
         StartCoroutine("NewStartWait");
-
-        return null;
     }
 
     IEnumerator NewStartWait()
     {
-        yield return new WaitForSeconds(0.5f);
-
         // Fresh array so the new city does not place scenes picked for the previous one.
         theScenes = new GameObject[MAX_SCENES];
 
         // loadGame runs again after the scene reload; with movedToNewCity set it leaves the player
-        // position alone and only restores stats and perks.
+        // position and the new seed alone and only restores stats and perks.
         loadGame();
         createLevelData();
 
-
-        // Calling GenerateNewCity again here sets movedToNewCity, rerolls the seed and starts
-        // another NewStartWait; the -= of its null result removes no handler.
-        SceneManager.sceneLoaded -= GenerateNewCity();  //you have to immediately unsubscribe, otherwise when you come back to the city it'll reset everything immediately. this would be used if I wanted to go back and forth without the home scene loading though - maybe for a multi-city game.
+        yield return new WaitForSeconds(0.5f);
+        SceneManager.sceneLoaded -= GenerateNewCity;  //you have to immediately unsubscribe, otherwise when you come back to the city it'll reset everything immediately. this would be used if I wanted to go back and forth without the home scene loading though - maybe for a multi-city game.
     }
 
     public void AwardPerk(thePerks perk)
@@ -308,6 +301,7 @@ public class GameManager : MonoBehaviour {
         if(sceneHasLoaded == true)
         { return; }
         sceneHasLoaded = true;
+        Random.InitState(theRandomSeed);
 
         // prevScene is never read afterwards, so nothing here enforces an empty scene between
         // resource scenes.
@@ -492,16 +486,18 @@ public class GameManager : MonoBehaviour {
         } else
         {
             isFreshSave = false;
-            // Seeding UnityEngine.Random before createLevelData makes a saved game rebuild the
-            // same city layout each session.
-            theRandomSeed = PlayerPrefs.GetInt("theSeed", 5000);
-            Random.InitState(theRandomSeed);
+            // The saved seed makes a saved game rebuild the same city layout each session; a moved
+            // city keeps the new seed.
+            if (movedToNewCity == false)
+            {
+                theRandomSeed = PlayerPrefs.GetInt("theSeed", 5000);
+            }
 
-            hunger = PlayerPrefs.GetFloat("hunger", 100.0f);
-            happiness = PlayerPrefs.GetFloat("happiness", 100.0f);
+            Tramp.theTramp.hunger = PlayerPrefs.GetFloat("hunger", 100.0f);
+            Tramp.theTramp.happiness = PlayerPrefs.GetFloat("happiness", 100.0f);
             hasDog = PlayerPrefs.GetInt("hasDog", 0);
             dayCount = PlayerPrefs.GetInt("dayCount", 0);
-            isSick = PlayerPrefs.GetInt("isSick", 0);
+            Tramp.theTramp.isSick = PlayerPrefs.GetInt("isSick", 0) == 1;
             
             if(PlayerPrefs.GetInt("hasGuitar", 0) == 1)
             {
@@ -544,6 +540,7 @@ public class GameManager : MonoBehaviour {
 
     public void saveGame()
     {
+        PrepareValues();
         PlayerPrefs.SetInt("saveExists", 1);
         PlayerPrefs.SetInt("theSeed", theRandomSeed);
 
