@@ -550,8 +550,8 @@ public class GameManager : MonoBehaviour {
         PlayerPrefs.SetInt("dayCount", dayCount);
         PlayerPrefs.SetInt("isSick", isSick);
 
-        // Flags are only ever written as 1; a flag that turns false is never written back as 0, so
-        // the saved value stays 1.
+        // Guitar and clothes are never lost, so they are only written as 1; the job and the perks
+        // can be lost, so they are written as 0 first.
         if (Tramp.hasGuitar)
         {
             PlayerPrefs.SetInt("hasGuitar", 1);
@@ -564,6 +564,7 @@ public class GameManager : MonoBehaviour {
 
         PlayerPrefs.SetInt("dailyPapers", Tramp.dailyIssueCount);
 
+        PlayerPrefs.SetInt("hasJob", 0);
         if (Tramp.hasJob)
         {
             PlayerPrefs.SetInt("hasJob", 1);
@@ -571,6 +572,7 @@ public class GameManager : MonoBehaviour {
 
         for(int i = 0; i < perkCollection.Length; i++)
         {
+            PlayerPrefs.SetInt("PERKS" + i, 0);
             if(perkCollection[i] == true)
             {
                 PlayerPrefs.SetInt("PERKS" + i, 1);
