@@ -99,15 +99,15 @@ public class NightEvent : MonoBehaviour {
 		}
 		if (Tramp.hasSleepingBag && smallChoice < 3)
 			r += 2;
-		// Rerolls the dog event while a dog is already owned. The repeat check below rerolls
-		// again, so it can still land on 7.
+		// Rerolls the dog event while a dog is already owned. The repeat check below keeps to
+		// that when it rerolls.
 		while (r == 7 && GameManager.theGameManager.hasDog == 1) {
 			r = Random.Range(0, 10);
 		}
 		//Make sure we don't repeat an event
 		bool repeatable = true;
-		// Rerolls until r is not one of the last three events. Rerolls use 0-9 only, so the
-		// shelter and bag bonuses are lost after a repeat.
+		// Rerolls until r is not one of the last three events, nor the dog event while a dog is
+		// owned. Rerolls use 0-9 only, so the shelter and bag bonuses are lost after a repeat.
 		while (repeatable) {
 			bool yes = false;
 			for (int i = 0; i < previousEvents.Count; i++) {
@@ -115,7 +115,7 @@ public class NightEvent : MonoBehaviour {
 					yes = true;
 				}
 			}
-			repeatable = yes;
+			repeatable = yes || (r == 7 && GameManager.theGameManager.hasDog == 1);
 			if (repeatable) {
 				r = Random.Range(0, 10);
 			}
@@ -128,7 +128,7 @@ public class NightEvent : MonoBehaviour {
 		previousEvents.Add(r);
 
 		//Dog leaves when hungry
-		if (Tramp.theTramp.dogHunger <= 0) {
+		if (Tramp.theTramp.dogHunger <= 0 && GameManager.theGameManager.hasDog == 1) {
 			r = 99;
 			GameManager.theGameManager.hasDog = 0;
 			GameManager.theGameManager.perkCollection[0] = false;
@@ -374,12 +374,12 @@ public class NightEvent : MonoBehaviour {
 			case eventType.EVENT_NEEDY_TRAMP:
 				Tramp.theTramp.giveCash(-1);
 				StartCoroutine(fadeText(extraStories[1]));
-				// Raises a second choice. fadeColour is not run again, so the pos button stays
-				// visible here even when cash is under 5.
+				// Raises a second choice. fadeColour is not run again, so the pos button is
+				// checked against the $5 here.
 				choiceActive = true;
 				hasExtraChoice = true;
 
-				posButton.gameObject.SetActive(choiceActive);
+				posButton.gameObject.SetActive(choiceActive && Tramp.cashAmount >= 5);
 				negButton.gameObject.SetActive(choiceActive);
 				conButton.gameObject.SetActive(!choiceActive);
 				break;
