@@ -200,15 +200,15 @@ public class Dog : MonoBehaviour {
     }
     
     /// <summary>
-    /// Re-launches itself each time instead of looping. StopAllCoroutines when there is no dog also
-    /// cancels the restart below, because the call is made from inside this coroutine.
+    /// Re-launches itself each time instead of looping. When there is no dog it ends without the
+    /// restart below, and leaves init, which hides a dog that has left, running.
     /// </summary>
     IEnumerator stayCloseTimer()
     {
         yield return new WaitForSeconds(0.5f);
         if(GameManager.theGameManager.hasDog == 0)
         {
-            StopAllCoroutines();
+            yield break;
         }
         
         // Dog is ahead on the right: it turns left before walking back to the Tramp's x.
