@@ -5,14 +5,7 @@ using Xunit;
 /// <summary>Scene 1: begging (J7), the jobs board and papers (J11), busking (J12) and perks (J17).</summary>
 public class BeggingTests : GameTest
 {
-    /// <summary>A saved game (so no tutorial) on the saved seed or its default, and he can move.</summary>
-    static void Street(int seed = 0)
-    {
-        PlayerPrefs.SetInt("saveExists", 1);
-        if (seed != 0) PlayerPrefs.SetInt("theSeed", seed);
-        Engine.Open(1);
-        Wait(3.5);
-    }
+    static void Street(int seed = 0) { OpenSaved(seed, 3.5f); }
 
     /// <summary>A passer-by the manager sent, not yet talked to, with this generosity, beside him.</summary>
     static Person Passerby(float generosity)

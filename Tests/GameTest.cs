@@ -30,10 +30,27 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        NewRun(m_Prefs);
+    }
+
+    static void NewRun(string prefs)
+    {
         Engine.Reset();
         foreach (KeyValuePair<FieldInfo, object> s in s_Statics) s.Key.SetValue(null, s.Value);
-        Engine.PrefsPath = m_Prefs;
+        Engine.PrefsPath = prefs;
         Scenes.Register();
+    }
+
+    /// <summary>As if the program ended and was started again on the same saved game.</summary>
+    protected static void StartAgain() { NewRun(Engine.PrefsPath); }
+
+    /// <summary>Opens the street on a saved game (so no opening: he may move after 2 s), on this seed if given.</summary>
+    protected static void OpenSaved(int seed = 0, float wait = 2.5f)
+    {
+        PlayerPrefs.SetInt("saveExists", 1);
+        if (seed != 0) PlayerPrefs.SetInt("theSeed", seed);
+        Engine.Open(1);
+        Wait(wait);
     }
 
     public void Dispose() { File.Delete(m_Prefs); }

@@ -8,24 +8,16 @@ using Xunit;
 /// <summary>Scene 1: nights (J16), the pause menu (J18), saving (J19), a new city (J20) and the dog (J21).</summary>
 public class NightsAndSavingTests : GameTest
 {
-    /// <summary>Opens the street as a saved game (moving after 2 s, not 24.5 s).</summary>
-    static void OpenSaved(int dog = 0)
+    static void OpenWithDog()
     {
-        PlayerPrefs.SetInt("saveExists", 1);
-        PlayerPrefs.SetInt("hasDog", dog);
-        Engine.Open(1);
-        Wait(2.5);
+        PlayerPrefs.SetInt("hasDog", 1);
+        OpenSaved();
     }
 
     /// <summary>Ends the program and starts scene 1 again on the same prefs file.</summary>
     static void Restart()
     {
-        string prefs = Engine.PrefsPath;
-        Engine.Reset();
-        var statics = (List<KeyValuePair<FieldInfo, object>>)typeof(GameTest).GetField("s_Statics", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        foreach (KeyValuePair<FieldInfo, object> s in statics) s.Key.SetValue(null, s.Value);
-        Engine.PrefsPath = prefs;
-        Scenes.Register();
+        StartAgain();
         Engine.Open(1);
         Wait(2.5);
     }
@@ -148,7 +140,7 @@ public class NightsAndSavingTests : GameTest
     [Fact]
     public void AnOwnedDogShowsFollowsAWalkAndBarksWhenClicked()
     {
-        OpenSaved(dog: 1);
+        OpenWithDog();
         Dog dog = Dog.theDog;
         Assert.True(dog.GetComponent<SpriteRenderer>().enabled);
         Program.ClickAt(8, -1);
@@ -164,7 +156,7 @@ public class NightsAndSavingTests : GameTest
     public void NightsRepeatNoneOfTheLastThreeOfferNoSecondDogAndOnlyAnOwnedDogStarves()
     {
         Random.InitState(6);
-        OpenSaved(dog: 1);
+        OpenWithDog();
         GameObject screen = Engine.Objects.First(g => g.name == "NightEvent");
         screen.SetActive(true);
         NightEvent night = screen.GetComponent<NightEvent>();

@@ -9,14 +9,7 @@ public class PlacesTests : GameTest
     static Tramp T { get { return Tramp.theTramp; } }
     static GameManager GM { get { return GameManager.theGameManager; } }
 
-    /// <summary>A saved game (so he may move after 2 s) on a fixed city.</summary>
-    static void OpenStreet()
-    {
-        PlayerPrefs.SetInt("saveExists", 1);
-        PlayerPrefs.SetInt("theSeed", 46);
-        Engine.Open(1);
-        Wait(2.5);
-    }
+    static void OpenStreet() { OpenSaved(46); }
 
     /// <summary>Puts the tramp 2 units left of x (the camera follows) and returns x.</summary>
     static float Near(float x)

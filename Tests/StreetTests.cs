@@ -10,13 +10,7 @@ public class StreetTests : GameTest
     static Tramp Him { get { return Tramp.theTramp; } }
     static bool[] Perks { get { return GameManager.theGameManager.perkCollection; } }
 
-    /// <summary>A saved game (the city seeded by the save), he may move 2 s in.</summary>
-    static void OpenSaved()
-    {
-        PlayerPrefs.SetInt("saveExists", 1);
-        Engine.Open(1);
-        Wait(2.1);
-    }
+    static void OpenSaved() { OpenSaved(0, 2.1f); }
 
     static string Said() { return GameObject.Find("MessageBubble(Clone)").GetComponent<MessageBubble>().theText.text; }
 
