@@ -131,6 +131,10 @@ public class NightsAndSavingTests : GameTest
         Wait(3);
         Assert.Equal(newSeed, GameManager.theRandomSeed);
         Assert.Equal(98, Sections());
+        TimeManager.hours = 9;
+        GameManager.theGameManager.AwardPerk(GameManager.thePerks.EXPLORER);
+        Wait(4);
+        Assert.Equal("'Explorer' perk awarded! Check your inventory.", TextOf("WarningText"));
         NoErrors();
         string roles = Roles();
         Restart();

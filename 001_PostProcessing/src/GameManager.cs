@@ -101,6 +101,8 @@ public class GameManager : MonoBehaviour {
 
 	void Start () {
         if (theGameManager != null){
+            // The manager that lived through the load shows its perks on this scene's label.
+            theGameManager.warningText = warningText;
             Destroy(this.gameObject);
         } else{
             theGameManager = this;   
