@@ -29,7 +29,7 @@ public class EndAndBeggingLoopTests : GameTest
         Assert.True(old == null);
         Assert.Equal(0, GameManager.theGameManager.dayCount);
         Assert.True(GameManager.isFreshSave);
-        Assert.Equal(98, Object.FindObjectsOfType<NewBuilding>().Length + Engine.Objects.Count(o => o.name == "EmptyStreet(Clone)"));
+        Assert.Equal(98, Sections());
         NoErrors();
     }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -56,6 +57,9 @@ public abstract class GameTest : IDisposable
     public void Dispose() { File.Delete(m_Prefs); }
 
     protected static void Wait(double seconds) { Engine.Run(seconds); }
+
+    /// <summary>The street sections of the city built.</summary>
+    protected static int Sections() { return Engine.Objects.Count(g => g.name == "EmptyStreet(Clone)" || g.name == "BuildingStreet(Clone)"); }
 
     protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 

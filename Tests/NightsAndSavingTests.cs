@@ -33,8 +33,6 @@ public class NightsAndSavingTests : GameTest
 
     static string Roles() { return string.Join(",", Engine.Objects.Where(g => g.name.StartsWith("Facade")).Select(g => g.GetComponent<SpriteRenderer>().sprite.name)); }
 
-    static int Sections() { return Engine.Objects.Count(g => g.name == "EmptyStreet(Clone)" || g.name == "BuildingStreet(Clone)"); }
-
     [Fact]
     public void AtNineOneEventShowsAndContinueBringsTheMorning()
     {

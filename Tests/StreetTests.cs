@@ -79,7 +79,7 @@ public class StreetTests : GameTest
         Engine.Open(1);
         Wait(0.1);
         GameObject[] all = Engine.Objects.Where(g => g.activeInHierarchy).ToArray();
-        Assert.Equal(98, all.Count(g => g.name == "EmptyStreet(Clone)" || g.name == "BuildingStreet(Clone)"));
+        Assert.Equal(98, Sections());
         Assert.Equal(98, all.Count(g => g.name.StartsWith("BackgroundBuilding")));
         Assert.Equal(132, all.Count(g => g.name == "Lamp(Clone)"));
         Building[] streets = Object.FindObjectsOfType<Building>();
