@@ -12,8 +12,8 @@ using Xunit;
 
 /// <summary>
 /// Before each test: the world is reset, the game's static fields are put back to their starting
-/// values (taken once, before any game code runs), PlayerPrefs point at a fresh file and the scenes
-/// that Game builds are registered.
+/// values (taken once, before any game code runs), PlayerPrefs point at a fresh file, the scenes
+/// that Game builds are registered and Random starts from the same seed, so a run repeats.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
@@ -32,6 +32,7 @@ public abstract class GameTest : IDisposable
     {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         NewRun(m_Prefs);
+        UnityEngine.Random.InitState(1);
     }
 
     static void NewRun(string prefs)
