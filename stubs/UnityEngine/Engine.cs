@@ -52,7 +52,6 @@ namespace UnityEngine
         public static string OpenedURL { get; internal set; }
         public static bool QuitRequested { get; internal set; }
         public static int ActiveScene { get { return s_ActiveScene; } }
-        public static long FrameCount { get { return s_Frame; } }
 
         /// <summary>The scene objects, in creation order (never prefabs).</summary>
         public static IEnumerable<GameObject> Objects

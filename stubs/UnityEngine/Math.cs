@@ -10,8 +10,6 @@ namespace UnityEngine
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 zero { get { return new Vector2(0, 0); } }
-        public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
-        public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
         public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y); }
     }
 
@@ -19,7 +17,6 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
 
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }

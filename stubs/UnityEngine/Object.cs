@@ -74,8 +74,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -171,7 +169,6 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return m_GameObject; } }
         public Transform transform { get { return m_GameObject.m_Transform; } }
-        public string tag { get { return m_GameObject.tag; } }
         public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
