@@ -217,7 +217,7 @@ public static class Program
 
     static string OneLine(string s) { return s.Replace("\r", "").Replace("\n", " / "); }
 
-    /// <summary>The visible texts, what is in the camera's view, and what was heard since the last screen.</summary>
+    /// <summary>The visible texts, what is in the camera's view, the shown images, and what was heard or opened since the last screen.</summary>
     public static string Look()
     {
         StringBuilder sb = new StringBuilder();
@@ -225,7 +225,7 @@ public static class Program
         Camera cam = Camera.main;
         Vector3 c = cam == null ? Vector3.zero : cam.transform.position;
         List<KeyValuePair<float, string>> view = new List<KeyValuePair<float, string>>();
-        List<string> buttons = new List<string>();
+        List<string> buttons = new List<string>(), images = new List<string>();
         foreach (GameObject go in Engine.Objects)
         {
             if (!go.activeInHierarchy) continue;
@@ -234,6 +234,9 @@ public static class Program
                 sb.Append(go.name).Append(": ").Append(OneLine(text.text)).Append('\n');
             Button button = go.GetComponent<Button>();
             if (button != null && button.enabled && button.interactable && GroupsShown(go.transform)) buttons.Add(go.name);
+            Image image = go.GetComponent<Image>();
+            if (image != null && button == null && image.enabled && Seen(image.color) && GroupsShown(go.transform))
+                images.Add(string.Format(CultureInfo.InvariantCulture, "{0} {1:F2}", go.name, go.transform.localScale.x));
             if (go.transform is RectTransform) continue;
             Vector3 p = go.transform.position;
             if (p.z <= c.z) continue;
@@ -252,17 +255,27 @@ public static class Program
                 sb.Append(go.name).Append(": ").Append(OneLine(mesh.text)).Append('\n');
             SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
             bool shown = sprite != null && sprite.enabled && sprite.sprite != null && Seen(sprite.color);
-            if (shown || clickable)
-                view.Add(new KeyValuePair<float, string>(p.x, string.Format(CultureInfo.InvariantCulture, "  {0} x={1:F2}{2}", go.name, p.x, shown ? " [" + sprite.sprite.name + "]" : "")));
+            MeshRenderer meshRenderer = go.GetComponent<MeshRenderer>();
+            string drawn = shown ? " [" + sprite.sprite.name + "]" : "";
+            if (meshRenderer != null && meshRenderer.enabled)
+            {
+                Material m = meshRenderer.material;
+                if (m.mainTexture != null) drawn = " [" + m.mainTexture.name + "]";
+                foreach (KeyValuePair<string, float> f in Engine.MaterialFloats(m)) drawn += string.Format(CultureInfo.InvariantCulture, " {0}={1:F2}", f.Key, f.Value);
+            }
+            if (drawn.Length > 0 || clickable)
+                view.Add(new KeyValuePair<float, string>(p.x, string.Format(CultureInfo.InvariantCulture, "  {0} x={1:F2}{2}", go.name, p.x, drawn)));
         }
         sb.Append("in view:\n");
         foreach (KeyValuePair<float, string> v in view.OrderBy(v => v.Key)) sb.Append(v.Value).Append('\n');
         if (buttons.Count > 0) sb.Append("buttons: ").Append(string.Join(", ", buttons)).Append('\n');
+        if (images.Count > 0) sb.Append("images: ").Append(string.Join(", ", images)).Append('\n');
         if (Engine.Heard.Count > s_HeardShown)
             sb.Append("heard: ").Append(string.Join(", ", Engine.Heard.Skip(s_HeardShown).Select(h => h.Clip.name + (h.DelaySamples > 0 ? " (after " + h.DelaySamples + " samples)" : "")))).Append('\n');
         s_HeardShown = Engine.Heard.Count;
         if (Engine.CursorTexture != null) sb.Append("cursor: ").Append(Engine.CursorTexture.name).Append('\n');
         if (Engine.OpenedURL != null) sb.Append("opened: ").Append(Engine.OpenedURL).Append('\n');
+        Engine.OpenedURL = null;
         foreach (string e in Engine.Errors.Skip(s_ErrorsShown)) sb.Append("error: ").Append(e).Append('\n');
         s_ErrorsShown = Engine.Errors.Count;
         return sb.ToString();

@@ -49,7 +49,7 @@ namespace UnityEngine
         /// <summary>Exceptions thrown by scripts and errors the engine would log; the game goes on.</summary>
         public static readonly List<string> Errors = new List<string>();
         public static Texture2D CursorTexture { get; internal set; }
-        public static string OpenedURL { get; internal set; }
+        public static string OpenedURL { get; set; }
         public static bool QuitRequested { get; internal set; }
         public static int ActiveScene { get { return s_ActiveScene; } }
 
@@ -62,6 +62,13 @@ namespace UnityEngine
         public static string PrefsPath { get { return PlayerPrefs.FilePath; } set { PlayerPrefs.FilePath = value; } }
 
         public static void AddScene(int index, Action build) { s_Builders[index] = build; }
+
+        /// <summary>The floats that scripts set on a material, by property name, for the host's screen.</summary>
+        public static IEnumerable<KeyValuePair<string, float>> MaterialFloats(Material m)
+        {
+            foreach (KeyValuePair<string, int> id in Shader.s_Ids)
+                if (m.m_Floats.ContainsKey(id.Value)) yield return new KeyValuePair<string, float>(id.Key, m.m_Floats[id.Value]);
+        }
 
         public static void AddShader(string name) { Shader.s_Added[name] = new Shader { name = name }; }
 

@@ -208,7 +208,7 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
-        readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
+        internal readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
         public HideFlags hideFlags;
         public Texture mainTexture;
 
@@ -233,7 +233,7 @@ namespace UnityEngine
     public class Shader : Object
     {
         internal static readonly Dictionary<string, Shader> s_Added = new Dictionary<string, Shader>();
-        static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
+        internal static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
 
         /// <summary>Null unless the host added a shader of that name.</summary>
         public static Shader Find(string name) { Shader s; return s_Added.TryGetValue(name, out s) ? s : null; }
