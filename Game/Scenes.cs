@@ -99,9 +99,9 @@ public static class Scenes
         return a;
     }
 
-    static GameObject MainCamera(float y)
+    static GameObject MainCamera(float y, float z = -10)
     {
-        GameObject cam = Make("Main Camera", null, 0, y, -10);
+        GameObject cam = Make("Main Camera", null, 0, y, z);
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();
         return cam;
@@ -218,7 +218,7 @@ public static class Scenes
     static GameObject Bubble(string name, bool isWhite)
     {
         GameObject go = Make(name);
-        Shown(go, name);
+        Shown(go, name).color = Color.clear;
         Box(go, 3, 1, 0.1f).enabled = false;
         TextMesh text = Make("BubbleText", go).AddComponent<TextMesh>();
         text.fontSize = 30;
@@ -290,8 +290,8 @@ public static class Scenes
         BoxCollider[] colliders = new BoxCollider[3];
         for (int i = 0; i < 3; i++)
         {
-            colliders[i] = Box(go, 7, 8, 1);
-            colliders[i].center = new Vector3(xs[i], 0, 0);
+            colliders[i] = Box(go, 0.4f, 3, 1);
+            colliders[i].center = new Vector3(xs[i], -2.5f, 0);
         }
         go.AddComponent<NewBuilding>();
         Building b = go.AddComponent<Building>();
@@ -334,7 +334,7 @@ public static class Scenes
         Tramp tramp = null;
 
         // 1, 2
-        GameObject cam = MainCamera(1.6f);
+        GameObject cam = MainCamera(1.6f, -750);
         cam.AddComponent<CamMover>();
         cam.AddComponent<PostProcessingBehaviour>();
         Box(Make("Street", null, 0, 0, 30), 10000, 40, 1);
@@ -359,7 +359,7 @@ public static class Scenes
         papers.AddComponent<papersCanvas>().paperCountText = Label("PapersText", papers);
 
         // 4
-        GameObject fader = Make("Fader", null, 0, 1.6f, -5);
+        GameObject fader = Make("Fader", cam, 0, 0, 5);
         fader.tag = "FADER";
         Shown(fader, "fader").color = Color.clear;
         GameObject sun = Make("Sun", null, 0, 10, 0);
@@ -444,7 +444,7 @@ public static class Scenes
 
         // 10
         GameObject dogObject = Make("Dog", null, -2, -1.85f, 2.6f);
-        Shown(dogObject, "dog");
+        Shown(dogObject, "dog").enabled = false;
         dogObject.AddComponent<Animator>();
         dogObject.AddComponent<AudioSource>();
         Box(dogObject, 1, 1, 1);
@@ -550,7 +550,9 @@ public static class Scenes
     static PauseMenu PauseMenu(GameObject cam)
     {
         GameObject go = Ui("PauseMenu", null);
-        go.AddComponent<CanvasGroup>().alpha = 0;
+        CanvasGroup group = go.AddComponent<CanvasGroup>();
+        group.alpha = 0;
+        group.interactable = group.blocksRaycasts = false;
         go.AddComponent<AudioSource>().clip = Clip("menuClick");
         PauseMenu menu = go.AddComponent<PauseMenu>();
         menu.leftColumn = Ui("PerksColumn", go, -1400);

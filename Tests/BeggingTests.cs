@@ -150,7 +150,7 @@ public class BeggingTests : GameTest
         float x = b.transform.position.x + b.theColliders[System.Array.IndexOf(b.theTypes, Building.buildingTypes.JOB)].center.x;
         Tramp.theTramp.transform.position = new Vector3(x, Tramp.theTramp.transform.position.y, Tramp.theTramp.transform.position.z);
         Engine.Frame();
-        Program.ClickAt(x, 1.65f);
+        Program.ClickAt(x, 0.4f);
         Wait(1.6);
         Assert.True(JobsMenu.isShowing);
         return Find<JobsMenu>();
@@ -192,7 +192,7 @@ public class BeggingTests : GameTest
         Street();
         Tramp.dailyIssueCount = 3;
         Assert.Null(Program.Button("MenuButton"));
-        Wait(0.01);
+        Wait(1.5);
         Assert.Equal("3", TextOf("Item_PAPERSMark"));
         Assert.Null(Program.Button("Item_PAPERS"));
         Assert.True(Tramp.theTramp.isSellingPapers);
@@ -217,7 +217,7 @@ public class BeggingTests : GameTest
         Tramp.hasGuitar = true;
         Street();
         Assert.Null(Program.Button("MenuButton"));
-        Wait(0.01);
+        Wait(1.5);
         Assert.Null(Program.Button("Item_GUITAR"));
         Assert.True(Tramp.isBusking);
         float cash = Tramp.cashAmount;

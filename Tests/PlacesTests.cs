@@ -32,11 +32,11 @@ public class PlacesTests : GameTest
         return Object.FindObjectsOfType<T>().OrderBy(o => System.Math.Abs(o.transform.position.x)).First();
     }
 
-    /// <summary>Walks to the role's facade, clicked as a player would; its menu has faded in by the end.</summary>
+    /// <summary>Walks to the role's door, clicked as a player would; its menu has faded in by the end.</summary>
     static float Visit(Role role)
     {
         float x = Near(RoleX(role));
-        Program.ClickAt(x, 1.65f);
+        Program.ClickAt(x, 0.4f);
         Wait(4);
         return x;
     }
@@ -62,7 +62,7 @@ public class PlacesTests : GameTest
         OpenStreet();
         float x = RoleX(Role.SHOP);
         Near(x);
-        Program.ClickAt(x, 1.65f);
+        Program.ClickAt(x, 0.4f);
         Assert.Equal("shopTexture", Engine.CursorTexture.name);
         Wait(6);
         BuildingMenu menu = Find<BuildingMenu>();
