@@ -112,6 +112,23 @@ public class BeggingTests : GameTest
     }
 
     [Fact]
+    public void APasserByWhoWalksOutOfReachEndsTheTalkSoHeCanMoveAgain()
+    {
+        Street();
+        Person p = Passerby(60);
+        p.transform.position += new Vector3(p.facingRight ? 8 : -8, 0, 0);
+        ClickOn(p);
+        Wait(15);
+        Assert.True(p == null);
+        Assert.False(Person.talkInitiated);
+        float x = Tramp.theTramp.transform.position.x - 3;
+        Program.ClickAt(x, -1);
+        Wait(4);
+        Assert.InRange(Tramp.theTramp.transform.position.x, x - 0.3f, x + 0.3f);
+        NoErrors();
+    }
+
+    [Fact]
     public void AfterMoreThanThreeBegsAChoiceExchangePaysOnYes()
     {
         Street(4);
@@ -183,6 +200,9 @@ public class BeggingTests : GameTest
         Assert.Null(Program.Button("QuitJob"));
         Assert.False(Tramp.hasJob);
         Assert.Equal(1, GameManager.theGameManager.applicationsMade);
+        Wait(1.5);
+        OpenJobs();
+        Assert.Equal("APPLY", TextOf("ApplyText"));
         NoErrors();
     }
 
@@ -208,6 +228,23 @@ public class BeggingTests : GameTest
             Assert.Equal(paid > 0 ? papers - 1 : papers, Tramp.dailyIssueCount);
             Assert.Equal("Papers left: " + Tramp.dailyIssueCount, TextOf("PapersText"));
         }
+        NoErrors();
+    }
+
+    [Fact]
+    public void SellingTheLastPaperStopsSelling()
+    {
+        Street();
+        Tramp.dailyIssueCount = 2;
+        Tramp.theTramp.startSellingPapers();
+        for (int sold = 1; sold <= 2; sold++)
+        {
+            Assert.True(Tramp.theTramp.isSellingPapers);
+            ClickOn(Passerby(90));
+            Wait(5);
+            Assert.Equal("Papers left: " + (2 - sold), TextOf("PapersText"));
+        }
+        Assert.False(Tramp.theTramp.isSellingPapers);
         NoErrors();
     }
 

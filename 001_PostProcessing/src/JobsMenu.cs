@@ -182,6 +182,7 @@ public class JobsMenu : MonoBehaviour {
 
 		}else{
 			applyButton.SetActive(true);
+			applyButton.GetComponentInChildren<Text>().text = "APPLY";
 			switch(currentJob){
 				case jobTypes.BIG_ISSUE:
 				jobTitleText.text = "The Daily Issue";

@@ -226,6 +226,11 @@ public class Person : MonoBehaviour {
                     {
                         PedestrianManager.dogExists = false;
                     }
+                    // The talk he set out for ends with the passer-by he never reached.
+                    if (thisIsTalking)
+                    {
+                        talkInitiated = false;
+                    }
                     Destroy (gameObject);
                 }
                 // Locks interaction while anyone talks. It unlocks only people below 3 talks.
@@ -829,6 +834,10 @@ public class Person : MonoBehaviour {
                 Tramp.theTramp.giveCash(1.5f);
             }
             Tramp.dailyIssueCount--;
+            if (Tramp.dailyIssueCount == 0)
+            {
+                Tramp.theTramp.stopSellingPapers();
+            }
             currentState = PersonStates.STATE_WALKING;
             if(didFlip)
             {
