@@ -674,20 +674,20 @@ public static class Scenes
         begging.theDog = Shown(Make("DogSprite", null, -2, -1.85f, 2.6f), "dogSprite");
         begging.eventPanel = Ui("EventPanel", canvas).AddComponent<Image>();
         begging.eventText = Label("EventText", canvas);
-        begging.confirmButton = EventButton("Confirm", canvas, begging.eventConfirm, true);
-        begging.cancelButton = EventButton("Cancel", canvas, begging.eventCancel, true);
-        begging.menuButton1 = EventButton("BuyFood", canvas, begging.buyFood, false);
-        begging.menuButton2 = EventButton("BuyDogFood", canvas, begging.buyDogFood, false);
-        begging.menuButton3 = EventButton("Done", canvas, begging.menuDone, false);
+        begging.confirmButton = EventButton("Confirm", canvas, begging.eventConfirm);
+        begging.cancelButton = EventButton("Cancel", canvas, begging.eventCancel);
+        begging.menuButton1 = EventButton("BuyFood", canvas, begging.buyFood);
+        begging.menuButton2 = EventButton("BuyDogFood", canvas, begging.buyDogFood);
+        begging.menuButton3 = EventButton("Done", canvas, begging.menuDone);
     }
 
-    /// <summary>A button with an Image and a child Text; the shop's buttons start hidden.</summary>
-    static Button EventButton(string name, GameObject canvas, UnityAction click, bool shown)
+    /// <summary>A button with an Image and a child Text, hidden until generateEvent or the night shop shows it.</summary>
+    static Button EventButton(string name, GameObject canvas, UnityAction click)
     {
         Button b = Btn(name, canvas, click, name.ToUpperInvariant());
-        b.gameObject.AddComponent<Image>().enabled = shown;
-        b.enabled = shown;
-        b.GetComponentInChildren<Text>().enabled = shown;
+        b.gameObject.AddComponent<Image>().enabled = false;
+        b.enabled = false;
+        b.GetComponentInChildren<Text>().enabled = false;
         return b;
     }
 

@@ -59,6 +59,30 @@ public class EndAndBeggingLoopTests : GameTest
         NoErrors();
     }
 
+    [Fact]
+    public void APaidBegPaysTheLoopAndItsPeopleKeepComingAfterTheFirstThreeLeave()
+    {
+        PlayerPrefs.SetInt("saveExists", 1);
+        Engine.Open(3);
+        Person[] sent;
+        while ((sent = Object.FindObjectsOfType<Person>().Where(p => p.sentByLoop).ToArray()).Length < 3) Wait(0.5);
+        Transform him = Tramp.theTramp.transform;
+        Person paying = sent[0];
+        SetField(paying, "generosity", 100f);
+        paying.money = 1.5f;
+        paying.transform.position = new Vector3(him.position.x + 1.5f, paying.transform.position.y, paying.transform.position.z);
+        Engine.Frame();
+        Program.ClickAt(paying.transform.position.x, paying.transform.position.y);
+        Wait(5);
+        Assert.Equal("CASH 2", TextOf("CashLabel"));
+        Assert.Equal("HAPPINESS 51", TextOf("HappinessLabel"));
+        foreach (Person p in sent) p.transform.position = new Vector3(him.position.x + 17, p.transform.position.y, p.transform.position.z);
+        Wait(8);
+        Assert.Equal(0, sent.Count(p => p != null));
+        Assert.Contains(Object.FindObjectsOfType<Person>(), p => p.sentByLoop);
+        NoErrors();
+    }
+
     /// <summary>Seeds Random so that generateEvent's roll of 0-9 comes out as roll.</summary>
     static void NextRoll(int roll)
     {

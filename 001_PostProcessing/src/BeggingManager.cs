@@ -773,7 +773,7 @@ public class BeggingManager : MonoBehaviour
 			delayBetweenPeople = 6;
 		}
 		
-		Instantiate(personInstance);
+		Instantiate(personInstance).sentByLoop = true;
 		currentPersonCount++;
 		totalPersonCount++;
 		

@@ -36,6 +36,10 @@ public class Person : MonoBehaviour {
 
     public bool thisIsTalking = false;
     /// <summary>
+    /// Set on the people that BeggingManager sends, so that they count themselves out of its count.
+    /// </summary>
+    public bool sentByLoop = false;
+    /// <summary>
     /// Static lock shared by every pedestrian, so only one conversation runs at a time.
     /// </summary>
     public static bool someoneIsTalking = false;
@@ -213,11 +217,16 @@ public class Person : MonoBehaviour {
                     }
                 }
                 
-                // currentPeople counts only non-dog pedestrians, and the dog frees its own slot.
+                // currentPeople counts only the street's non-dog pedestrians, the begging loop's
+                // people leave its own count, and the dog frees its own slot.
                 // Destroy takes effect at frame end, so the checks below still run this frame.
                 if (transform.position.x > Tramp.theTramp.transform.position.x + 16 || transform.position.x < Tramp.theTramp.transform.position.x - 16)
                 {
-                    if(!isDog)
+                    if(sentByLoop)
+                    {
+                        BeggingManager.currentPersonCount--;
+                    }
+                    else if(!isDog)
                     {
                         PedestrianManager.currentPeople--;
                     }
@@ -861,6 +870,9 @@ public class Person : MonoBehaviour {
             GetComponent<AudioSource>().PlayOneShot(cashSound, 0.2f);
             Tramp.theTramp.changeHappiness(1);
             Tramp.theTramp.giveCash(givingMoney);
+            // The begging loop counts whole dollars.
+            BeggingManager.currentCash += Mathf.CeilToInt(givingMoney);
+            BeggingManager.currentHappiness += 1;
         }
         currentState = PersonStates.STATE_WALKING;
         if(didFlip)

@@ -179,6 +179,7 @@ namespace UnityEngine
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
         public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
         public static float Min(float a, float b) { return a < b ? a : b; }
+        public static int CeilToInt(float f) { return (int)System.Math.Ceiling(f); }
     }
 
     public static class Random
