@@ -64,8 +64,9 @@ public class EndAndBeggingLoopTests : GameTest
     {
         PlayerPrefs.SetInt("saveExists", 1);
         Engine.Open(3);
-        Person[] sent;
-        while ((sent = Object.FindObjectsOfType<Person>().Where(p => p.sentByLoop).ToArray()).Length < 3) Wait(0.5);
+        Person[] sent = null;
+        for (int i = 0; i < 120 && (sent = Object.FindObjectsOfType<Person>().Where(p => p.sentByLoop).ToArray()).Length < 3; i++) Wait(0.5);
+        Assert.Equal(3, sent.Length);
         Transform him = Tramp.theTramp.transform;
         Person paying = sent[0];
         SetField(paying, "generosity", 100f);
