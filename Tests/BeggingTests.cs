@@ -18,14 +18,6 @@ public class BeggingTests : GameTest
         return p;
     }
 
-    static void Beside(Person p)
-    {
-        p.transform.position = new Vector3(Tramp.theTramp.transform.position.x + 1.5f, p.transform.position.y, p.transform.position.z);
-        Engine.Frame();
-    }
-
-    static void ClickOn(Component c) { Program.ClickAt(c.transform.position.x, c.transform.position.y); }
-
     /// <summary>Runs S seconds; the last text a passer-by said in a bubble, or null.</summary>
     static string Reply(double seconds)
     {

@@ -66,6 +66,15 @@ public abstract class GameTest : IDisposable
 
     protected static string TextOf(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
 
+    /// <summary>Puts a passer-by 1.5 to his right.</summary>
+    protected static void Beside(Person p)
+    {
+        p.transform.position = new Vector3(Tramp.theTramp.transform.position.x + 1.5f, p.transform.position.y, p.transform.position.z);
+        Engine.Frame();
+    }
+
+    protected static void ClickOn(Component c) { Program.ClickAt(c.transform.position.x, c.transform.position.y); }
+
     protected static void NoErrors() { Assert.Equal(new string[0], Engine.Errors.ToArray()); }
 
     /// <summary>Reads or sets a script's private field.</summary>
