@@ -93,8 +93,8 @@ public static class Scenes
         a.idleTextures = new Texture[] { Tex(name + "Idle") };
         a.walkTextures = new Texture[] { Tex(name + "Walk1"), Tex(name + "Walk2") };
         a.sleepTextures = new Texture[] { Tex(name + "Sleep") };
-        a.washTextures = new Texture[] { Tex(name + "Wash") };
-        a.squatTextures = new Texture[] { Tex(name + "Squat") };
+        a.washTextures = new Texture[] { Tex(name + "Wash1"), Tex(name + "Wash2") };
+        a.squatTextures = new Texture[] { Tex(name + "Squat1"), Tex(name + "Squat2") };
         a.guitarTextures = new Texture[] { Tex(name + "Guitar1"), Tex(name + "Guitar2") };
         return a;
     }
