@@ -124,30 +124,41 @@ public class BeggingTests : GameTest
     public void AfterMoreThanThreeBegsAChoiceExchangePaysOnYes()
     {
         Street(4);
-        ChoiceBubbles choice = null;
         Person p = null;
-        for (int i = 0; i < 30 && choice == null; i++)
+        // a choice exchange of this type and line set, with the yes bubble clicked once it shows
+        void Exchange(ChoiceBubbles.choiceTypes type, int r)
         {
-            Person.ChoiceCount = 4;
-            p = Passerby(60);
-            ClickOn(p);
-            Wait(5);
-            choice = Find<ChoiceBubbles>();
+            ChoiceBubbles choice = null;
+            for (int i = 0; i < 30 && choice == null; i++)
+            {
+                Person.ChoiceCount = 4;
+                p = Passerby(60);
+                p.money = 10;
+                ClickOn(p);
+                Wait(5);
+                choice = Find<ChoiceBubbles>();
+            }
+            Assert.NotNull(choice);
+            Assert.Equal(0, Person.ChoiceCount);
+            SetField(choice, "theChoiceType", type);
+            SetField(choice, "r", r);
+            MessageBubble yes = Object.FindObjectsOfType<MessageBubble>().Single(b => b.isYes);
+            while (yes.theText.text == "") Wait(0.1);
+            ClickOn(yes);
+            Wait(4.5);
         }
-        Assert.NotNull(choice);
-        Assert.Equal(0, Person.ChoiceCount);
-        SetField(choice, "theChoiceType", ChoiceBubbles.choiceTypes.CHOICE_FOOD);
-        SetField(choice, "r", 9);
         Tramp.theTramp.hunger = 50;
-        MessageBubble yes = Object.FindObjectsOfType<MessageBubble>().Single(b => b.isYes);
-        while (yes.theText.text == "") Wait(0.1);
-        ClickOn(yes);
-        Wait(4.5);
+        Exchange(ChoiceBubbles.choiceTypes.CHOICE_FOOD, 9);
         Assert.Equal(58, Tramp.theTramp.hunger);
         Assert.Null(Find<ChoiceBubbles>());
         Assert.True(Tramp.theTramp.canMove);
         Assert.False(Person.talkInitiated);
         Assert.Equal(Person.PersonStates.STATE_WALKING, p.currentState);
+
+        // a why exchange's yes pays once: 0.3 to 0.6 of the passer-by's 10
+        float cash = Tramp.cashAmount;
+        Exchange(ChoiceBubbles.choiceTypes.CHOICE_WHY, 0);
+        Assert.InRange(Tramp.cashAmount - cash, 3f, 6f);
         NoErrors();
     }
 
@@ -176,6 +187,10 @@ public class BeggingTests : GameTest
         Wait(1.5);
         GameManager.theGameManager.dayCount = 1;
         SetField(jobs, "jobSuccessChance", 100);
+        OpenJobs();
+        // closed during the reveal, the application is resolved on the next opening
+        Assert.Null(Program.Button("JobsLeave"));
+        Wait(1.5);
         OpenJobs();
         Wait(4.5);
         Assert.True(Tramp.hasJob);

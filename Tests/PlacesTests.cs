@@ -88,6 +88,27 @@ public class PlacesTests : GameTest
     }
 
     [Fact]
+    public void ADoorOrBinClickedThenAWalkPastItOpensNothing()
+    {
+        OpenStreet();
+        float x = Near(RoleX(Role.SHOP));
+        Program.ClickAt(x, 0.4f);
+        Program.ClickAt(x + 4, -1);
+        Wait(6);
+        Assert.True(T.transform.position.x > x + 3);
+        Assert.False(BuildingMenu.isShowing);
+
+        Trash bin = Nearest<Trash>();
+        Near(bin.transform.position.x - 2);
+        ClickOn(bin);
+        Program.ClickAt(bin.transform.position.x + 4, -1);
+        Wait(6);
+        Assert.True(T.transform.position.x > bin.transform.position.x + 3);
+        Assert.Null(Find<PopUpMessage>());
+        NoErrors();
+    }
+
+    [Fact]
     public void ShelterRestBeforeCurfewIsAFastNightThatEndsAtSeven()
     {
         OpenStreet();

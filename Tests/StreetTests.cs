@@ -152,6 +152,11 @@ public class StreetTests : GameTest
         PlayerPrefs.SetInt("hasDog", 1);
         OpenSaved();
         Bird[] birds = Object.FindObjectsOfType<Bird>();
+        foreach (Bird b in birds)
+        {
+            SetField(b, "peckingTimeMax", 11f);
+            SetField(b, "waitAirTimeMax", 30f);
+        }
         Bird bird = null;
         for (int i = 0; i < 400 && bird == null; i++)
         {
@@ -166,6 +171,13 @@ public class StreetTests : GameTest
         for (int i = 0; i < 300 && bird.currentState == Bird.birdStates.STATE_PECKING; i++) Engine.Frame();
         Assert.Equal(Bird.birdStates.STATE_FLYING_UP, bird.currentState);
         Assert.InRange(System.Math.Abs(Him.transform.position.x - at.x), 0f, 1.25f);
+        // the peck it was scared from no longer sends it off again: it waits its 30 s in the air
+        for (int i = 0; i < 300 && bird.currentState != Bird.birdStates.STATE_IN_AIR; i++) Engine.Frame();
+        for (int i = 0; i < 100; i++)
+        {
+            Wait(0.1);
+            Assert.Equal(Bird.birdStates.STATE_IN_AIR, bird.currentState);
+        }
 
         Wait(3);
         Program.Click("Dog");
@@ -290,6 +302,9 @@ public class StreetTests : GameTest
         Assert.Equal(32, Him.hunger);
         Assert.Equal(15, Him.hygiene);
         Assert.Equal(96, Him.happiness);
+        Him.happiness = 1;
+        Wait(4.5);
+        Assert.Equal(0, Him.happiness);
         NoErrors();
     }
 

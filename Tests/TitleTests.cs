@@ -18,6 +18,20 @@ public class TitleTests : GameTest
     }
 
     [Fact]
+    public void ASpriteFadeThatIsNoNightSpriteFadesToItsColourAndBackEachSecond()
+    {
+        Engine.Open(0);
+        SpriteRenderer sprite = new GameObject("Blink").AddComponent<SpriteRenderer>();
+        sprite.color = Color.clear;
+        sprite.gameObject.AddComponent<AutoSpriteFade>();
+        Wait(0.95);
+        Assert.True(sprite.color.a > 0.9f);
+        Wait(1);
+        Assert.True(sprite.color.a < 0.1f);
+        NoErrors();
+    }
+
+    [Fact]
     public void AnEarlyClickIsIgnoredEscapeQuitsAndTwitterOpensThePage()
     {
         Engine.Open(0);

@@ -29,13 +29,13 @@ public class AutoSpriteFade : MonoBehaviour {
 	{
 		//switch the fade state - if in to out etc
 		isFading = !isFading;
-		//if fading is still allowed, start cycling through the values
-		if (!fadeOnce) StartCoroutine ("fade");
 
 		//check the fade state and set the appropriate target value for the colour
 		if (isFading) StartCoroutine ("fadeColour", fadeToColour);
 		else StartCoroutine ("fadeColour", fadeFromColour);
 		yield return new WaitForSeconds (fadeRate);
+		//if fading is still allowed, start cycling through the values
+		if (!fadeOnce) StartCoroutine ("fade");
 	}
 
 	/// <summary>

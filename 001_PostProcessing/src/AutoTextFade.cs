@@ -18,8 +18,8 @@ public class AutoTextFade : MonoBehaviour {
 	void Start()
 	{
 		theText = GetComponent<Text>(); //Gets the text object
-		// The colour to fade back to comes from the material, not from the Text colour.
-		fadeFromColour = theText.material.color;
+		// The colour to fade back to is the Text's own starting colour.
+		fadeFromColour = theText.color;
 		if (!isMenuText) { //fades in and out if it's not a menu text
 			StartCoroutine ("fade");
         }

@@ -43,11 +43,14 @@ public class Bench : MonoBehaviour {
 	
 	/// <summary>
 	/// Polls every 0.2 seconds until the tramp is within 1.5 units on x, then shows the bench
-	/// message and stops the tramp. It only ends by reaching that range or by another click calling
-	/// StopAllCoroutines.
+	/// message and stops the tramp. It ends early once his walk is sent elsewhere, and another click
+	/// on the bench restarts it through StopAllCoroutines.
 	/// </summary>
 	IEnumerator wait(){
 		yield return new WaitForSeconds(0.2f);
+		if (Mathf.Abs(Tramp.theTramp.moveTarget.x - transform.position.x) > 1.5f){
+			yield break;
+		}
 		if (transform.position.x - Tramp.theTramp.transform.position.x < 1.5f){
 			if (transform.position.x - Tramp.theTramp.transform.position.x > -1.5f){
 				// The popup spawns at the tramp's x with a fixed height and depth, and is told to

@@ -80,8 +80,9 @@ public class Bird : MonoBehaviour {
 	void switchState(birdStates theState) 
 	{
 		currentState = theState;
-		// Both tween libraries are stopped so a leftover move from the last state never runs
-		// alongside the new one.
+		// Both tween libraries and the pending wait are stopped so a leftover move or timer from
+		// the last state never runs alongside the new one.
+		StopAllCoroutines ();
 		iTween.Stop (gameObject);
 		LeanTween.cancel (gameObject);
 		switch (theState) {

@@ -245,9 +245,12 @@ public class Building : MonoBehaviour {
 	}
 
 	IEnumerator OpenMenu(buildingTypes theType, Vector3 thePosition) {
-		// Waits with no time limit until the tramp is within 0.5 units.
+		// Waits until the tramp is within 0.5 units, or ends once his walk is sent elsewhere.
 		while (Vector3.Distance (Tramp.theTramp.transform.position, thePosition) > 0.5f) {
 			yield return null;
+			if (Mathf.Abs (Tramp.theTramp.moveTarget.x - thePosition.x) > 0.5f) {
+				yield break;
+			}
 		}
 		// Checked again on arrival because movement can be locked during the walk.
 		if (Tramp.theTramp.canMove == false) {

@@ -163,14 +163,8 @@ public class ChoiceBubbles : MonoBehaviour {
 		yield return new WaitForSeconds(2f);
 		switch(theChoiceType){
 		case(choiceTypes.CHOICE_WHY):
-			// In the why case a yes pays here, and the branches below can pay again. For r from 3
-			// to 5, cash is given whatever the choice.
-			if (chooseYes){
-				personTarget.GetComponent<AudioSource>().pitch = 0.6f;
-				personTarget.GetComponent<AudioSource>().PlayOneShot(personTarget.GetComponent<Person>().cashSound, 0.2f);
-				Tramp.theTramp.changeHappiness(1);
-				Tramp.theTramp.giveCash(personTarget.GetComponent<Person>().money * Random.Range(0.3f,0.6f));
-			} 
+			// A yes pays once, in the branch for r. For r from 3 to 5, cash is given whatever the
+			// choice.
 			if (r < 3){
 				if (chooseYes){
 					personTarget.GetComponent<AudioSource>().pitch = 0.6f;

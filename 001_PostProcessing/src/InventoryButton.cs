@@ -49,6 +49,7 @@ public class InventoryButton : MonoBehaviour {
             case ItemType.PAPERS:
                 // Papers count as unlocked while at least one issue is held; zero issues locks the
                 // button again.
+                unlocked = false;
                 if(Tramp.dailyIssueCount > 0)
                 {
                     buttonImage.sprite = unlockedImages[0];

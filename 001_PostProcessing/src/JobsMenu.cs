@@ -117,11 +117,10 @@ public class JobsMenu : MonoBehaviour {
 		}
 	}
 	IEnumerator apply(){
-		// Cleared before the first wait so a reopen during the reveal cannot start a second roll
-		// for the same application.
-		applicationInProgress = false;
 		theDescriptionText.text = "Your application was...";
 		yield return new WaitForSeconds(2f);
+		// Cleared at the roll, so a board closed during the reveal resolves it when reopened.
+		applicationInProgress = false;
 		
 		// Random.Range(0,100) gives 0 to 99, so a chance of 80 succeeds on 80 of 100 values; 0 or
 		// less never succeeds and 100 or more always does.
@@ -137,9 +136,9 @@ public class JobsMenu : MonoBehaviour {
 			if(GameManager.theGameManager.applicationsMade > 4){
 				GameManager.theGameManager.AwardPerk(GameManager.thePerks.PRO);
 			}
+			Tramp.hasJob = true;
 			yield return new WaitForSeconds(2f);
 
-			Tramp.hasJob = true;
 			updateText();
 		}else{
 			theDescriptionText.text = "Your application was... Declined. Better luck next time.";

@@ -30,10 +30,11 @@ public class Manager : MonoBehaviour {
 				fadeSprite.StartCoroutine(fadeSprite.fadeColour(Color.clear));
 			}
 			// The nonzero check stops an unset timer from counting as expired; the ++ moves
-			// LOADING to PLAYING.
+			// LOADING to PLAYING, with the timer cleared so the scene's first click counts.
 			if(fadeTime < Time.timeSinceLevelLoad && fadeTime != 0){
 				currentState++;
 				targetScene = -1;
+				fadeTime = 0f;
 			}
 			break;
 			

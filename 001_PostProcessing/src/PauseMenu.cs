@@ -284,13 +284,17 @@ public class PauseMenu : MonoBehaviour
     void SFXSliderChanged()
     {
         GameManager.SFXVolume = SFXSlider.value;
-        // A source changes only while the slider is below its starting volume. The stored setting
-        // is updated either way.
+        // A source follows the slider up to its starting volume, which caps it. The stored setting
+        // is the slider's value.
         for (int i = 0; i < SFXAudio.Length; i++)
         {
             if (GameManager.SFXVolume < origSFXVolumes[i])
             {
                 SFXAudio[i].volume = GameManager.SFXVolume;
+            }
+            else
+            {
+                SFXAudio[i].volume = origSFXVolumes[i];
             }
         }
     }
@@ -308,6 +312,10 @@ public class PauseMenu : MonoBehaviour
             musicAudio.volume = GameManager.MusicVolume;
 
 
+        }
+        else
+        {
+            musicAudio.volume = origMusicVolume;
         }
     }
 

@@ -461,8 +461,8 @@ public class Person : MonoBehaviour {
             StopCoroutine("talkingTimer");
             StartCoroutine("talkingTimer");
             currentState = PersonStates.STATE_TALKING;
-            // givingMoney starts at 0 and holds the previous value on a repeat ask. Payouts are at
-            // most 2.1, so the great branch at 3 or more is never reached from these bands.
+            // givingMoney starts at 0 and holds the previous value on a repeat ask. Giving all of
+            // their money gets the great reply.
             if (givingMoney == 0)
             {
                 generateBadResponse();
@@ -471,7 +471,7 @@ public class Person : MonoBehaviour {
             {
                 generateTerribleResponse();
             }
-            else if (givingMoney < 3)
+            else if (givingMoney < money)
             {
                 generateGoodResponse();
             }

@@ -12,6 +12,7 @@ public class PopUpMessage : MonoBehaviour {
 	public bool confirmButton;
 	public eventType currentEvent;
 	private int x;
+	private bool ateFood;
 
 	public GameObject yesButtonObject;
 	public GameObject noButtonObject;
@@ -121,6 +122,7 @@ public class PopUpMessage : MonoBehaviour {
 				GameManager.theGameManager.AwardPerk(GameManager.thePerks.FORAGER);
 			
 			if (x >= 60) { //eating real rubbish
+				ateFood = true;
 				if (GameManager.theGameManager.perkCollection[15]) //Forager. More hunger gain
 					Tramp.theTramp.changeHunger(25);
 				else
@@ -186,7 +188,7 @@ public class PopUpMessage : MonoBehaviour {
 			Tramp.theTramp.canMove = true;
 		}
 
-		if (currentEvent == eventType.TRASH && Tramp.theTramp.isSick) { //if he gets food poisoning
+		if (currentEvent == eventType.TRASH && ateFood && Tramp.theTramp.isSick) { //if he gets food poisoning
 			string uMessage = "I don't feel so good...";
 			switch (Random.Range(0,4)) {
 			case 0:

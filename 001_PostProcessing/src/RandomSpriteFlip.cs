@@ -25,14 +25,14 @@ public class RandomSpriteFlip : MonoBehaviour {
 			
 		}
 		
-		// These set an absolute scale rather than multiplying the current one. The z > 220 check
-		// comes second, so for far objects 1.5 replaces 1.2.
+		// These set an absolute scale rather than multiplying the current one, keeping a mirror
+		// flip's sign on x. The z > 220 check comes second, so for far objects 1.5 replaces 1.2.
 		if (transform.position.z > 120f){
-			transform.localScale = new Vector3(1.2f,1.2f,1.2f);
+			transform.localScale = new Vector3(Mathf.Sign(transform.localScale.x)*1.2f,1.2f,1.2f);
 		}
 		
 		if (transform.position.z > 220f){
-			transform.localScale = new Vector3(1.5f,1.5f,1.5f);
+			transform.localScale = new Vector3(Mathf.Sign(transform.localScale.x)*1.5f,1.5f,1.5f);
 		}
 	    
 	}

@@ -193,7 +193,7 @@ public class Tramp : MonoBehaviour {
 		// dogHungerCount alternates 1, 2→0, so the dog branch runs on every other call.
 		if (dogHungerCount > 1) {
 			dogHungerCount = 0;
-			dogHunger -= 10;
+			dogHunger = Mathf.Max (dogHunger - 10, 0f);
 			// The bar width is the starting width times hunger/100. For example, dogHunger 60
 			// gives 60% of the full width.
 			iTween.ScaleTo (dogBar, new Vector3 (startDogHungerScale.x * dogHunger / 100f, startDogHungerScale.y, startDogHungerScale.z), 3);
@@ -218,10 +218,9 @@ public class Tramp : MonoBehaviour {
 		hungerBar.GetComponent<Image>().color = new Color (1f, 0.1f, 0.1f, hungerBar.GetComponent<Image>().color.a);
 		StopCoroutine(fadeHungerColour(startHungerColor));
 		StartCoroutine(fadeHungerColour(startHungerColor));
-		// Below 40 hunger, every tick also costs 2 happiness. This path does not clamp happiness
-		// at 0.
+		// Below 40 hunger, every tick also costs 2 happiness, down to 0.
 		if (hunger < 40) {
-			happiness -= 2;
+			happiness = Mathf.Max (happiness - 2, 0f);
 			iTween.ScaleTo (happinessBar, new Vector3 (startHappinessScale.x * happiness / 100f, startHappinessScale.y, startHappinessScale.z), 3);
 			happinessBar.GetComponent<Image>().color = new Color (1f, 0.1f, 0.1f, happinessBar.GetComponent<Image>().color.a);
 			StopCoroutine(fadeHappinessColour(startHungerColor));
@@ -248,7 +247,7 @@ public class Tramp : MonoBehaviour {
 		StartCoroutine(fadeHygieneColour(startHungerColor));
 		// Below 20 hygiene, each tick costs 2 happiness, the same way as in hungerTimer.
 		if (hygiene < 20) {
-			happiness -= 2;
+			happiness = Mathf.Max (happiness - 2, 0f);
 			iTween.ScaleTo (happinessBar, new Vector3 (startHappinessScale.x * happiness / 100f, startHappinessScale.y, startHappinessScale.z), 3);
 			happinessBar.GetComponent<Image>().color = new Color (1f, 0.1f, 0.1f, happinessBar.GetComponent<Image>().color.a);
 			StopCoroutine(fadeHappinessColour(startHungerColor));
@@ -968,13 +967,13 @@ public class Tramp : MonoBehaviour {
 		cashAmount += amount;
 		if (amount < 0) {
 			cashText.color = Color.red;
-			StopCoroutine(fadeTextColour(Color.white));
-			StartCoroutine(fadeTextColour(Color.white));
+			StopCoroutine("fadeTextColour");
+			StartCoroutine("fadeTextColour", Color.white);
 		}
 		else {
 			cashText.color = Color.green;
-			StopCoroutine(fadeTextColour(Color.white));
-			StartCoroutine(fadeTextColour(Color.white));
+			StopCoroutine("fadeTextColour");
+			StartCoroutine("fadeTextColour", Color.white);
 			theOtherAudio.PlayOneShot (cashClip);
 		}
 	}
@@ -1137,12 +1136,12 @@ public class Tramp : MonoBehaviour {
 	/// an off-pitch note.
 	/// </summary>
 	public void noteMissed() {
-		changebusking (-100);
 		buskingMultiplier = 1;
+		changebusking (-100);
 		int theNumber = Random.Range (0,10);
-		if (theNumber < 5) {
+		if (theNumber < 2) {
 			theAudio.pitch = 2.45f;
-		} else if (theNumber < 2) {
+		} else if (theNumber < 5) {
 			theAudio.pitch = 0.52f;
 		} else {
 			theAudio.pitch = 0.66f;
@@ -1161,13 +1160,13 @@ public class Tramp : MonoBehaviour {
 	}
 	
 	public IEnumerator fadeBuskingMenuOut() {
-		buskingGroup.gameObject.SetActive (false);
 		float t = 0f;
 		while (t < 1f) {
 			buskingGroup.alpha = Mathf.Lerp(buskingGroup.alpha, 0f, t);
 			yield return null;
 			t += Time.deltaTime/(float)2;
 		}
+		buskingGroup.gameObject.SetActive (false);
 	}
 	
 	public IEnumerator fadePapersMenu() {

@@ -40,6 +40,10 @@ public class Trash : MonoBehaviour {
 
 	IEnumerator wait() {
 		yield return new WaitForSeconds(0.2f);
+		// A walk sent elsewhere ends the polling.
+		if (Mathf.Abs(Tramp.theTramp.moveTarget.x - transform.position.x) > 1.5f) {
+			yield break;
+		}
 
 		// See if I am close enough
 		if ((transform.position.x - Tramp.theTramp.transform.position.x) < 1.5f) {		
@@ -53,6 +57,9 @@ public class Trash : MonoBehaviour {
 			
 				// make the interactable no longer do things
 				theInteractable.used = true;
+
+				// the zoom cursor goes now, since OnMouseExit skips a used bin
+				Cursor.SetCursor(null, Vector2.zero, CursorMode.Auto);
 								
 				// Indicate that the player can no longer move around
 				Tramp.theTramp.canMove = false;
@@ -60,7 +67,7 @@ public class Trash : MonoBehaviour {
 				// indicate that they are no longer moving
 				Tramp.theTramp.isMoving = false;
 				// Breaking here ends the polling; otherwise it restarts every 0.2 seconds until
-				// the player comes within 1.5 units on x.
+				// the player comes within 1.5 units on x or walks elsewhere.
 				yield break;
 			}
 		}

@@ -30,10 +30,7 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class Graphic : Behaviour
     {
-        static readonly Material s_DefaultMaterial = new Material("Default UI Material");
-        Material m_Material;
         public Color color = Color.white;
-        public Material material { get { return m_Material ?? s_DefaultMaterial; } set { m_Material = value; } }
     }
 
     public class Text : Graphic
