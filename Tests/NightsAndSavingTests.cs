@@ -75,6 +75,13 @@ public class NightsAndSavingTests : GameTest
         Wait(2);
         Assert.NotEqual(stopped, TextOf("TimeText"));
         Assert.False(PauseMenu.isShowing);
+        // MENU pressed again while the menu still fades in closes it, and time runs
+        Assert.Null(Program.Button("MenuButton"));
+        Wait(0.5);
+        Assert.Null(Program.Button("MenuButton"));
+        Wait(3);
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(PauseMenu.isShowing);
         NoErrors();
     }
 
@@ -223,6 +230,12 @@ public class NightsAndSavingTests : GameTest
         Program.Button("Resume");
         Assert.Equal("RESET GAME", TextOf("ResetText"));
         Wait(2);
+        // reset while he begs
+        Person p;
+        while ((p = Object.FindObjectsOfType<Person>().FirstOrDefault(x => !x.isDog)) == null) Wait(0.5);
+        Beside(p);
+        ClickOn(p);
+        Wait(0.5);
         Program.Button("MenuButton");
         Wait(2);
         Program.Button("Reset");
@@ -237,6 +250,11 @@ public class NightsAndSavingTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("saveExists", 0));
         Assert.True(GameManager.theGameManager == null);
         Assert.Equal(1f, Time.timeScale);
+        OpenSaved();
+        float x = Tramp.theTramp.transform.position.x;
+        Program.ClickAt(x + 3, -1);
+        Wait(3);
+        Assert.True(Tramp.theTramp.transform.position.x > x + 2);
         NoErrors();
     }
 

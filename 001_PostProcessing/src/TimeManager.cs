@@ -69,6 +69,8 @@ public class TimeManager : MonoBehaviour
         }
         else
         {
+            // A fade-in still running would slow time again after the menu closes.
+            thePauseMenu.StopCoroutine("shopFadeIn");
             thePauseMenu.StartCoroutine(thePauseMenu.shopFade());
         }
 

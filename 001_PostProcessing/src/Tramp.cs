@@ -123,6 +123,9 @@ public class Tramp : MonoBehaviour {
 		theAnimator = GetComponent<TheAnimator>();
 		theTramp = this;
 		theCamera = Camera.main;
+		// A talk cut short by a reset or the end of the demo must not hold the new street.
+		Person.talkInitiated = false;
+		Person.someoneIsTalking = false;
 		// The stat timers run for the whole life of the object. Each one starts itself again at
 		// its end, so it is never started twice here.
 		StartCoroutine("hungerTimer");
