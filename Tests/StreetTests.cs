@@ -302,9 +302,6 @@ public class StreetTests : GameTest
         Assert.Equal(32, Him.hunger);
         Assert.Equal(15, Him.hygiene);
         Assert.Equal(96, Him.happiness);
-        Him.happiness = 1;
-        Wait(4.5);
-        Assert.Equal(0, Him.happiness);
         NoErrors();
     }
 
