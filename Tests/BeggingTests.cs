@@ -7,17 +7,6 @@ public class BeggingTests : GameTest
 {
     static void Street(int seed = 0) { OpenSaved(seed, 3.5f); }
 
-    /// <summary>A passer-by the manager sent, not yet talked to, with this generosity, beside him.</summary>
-    static Person Passerby(float generosity)
-    {
-        Person p;
-        while ((p = Object.FindObjectsOfType<Person>().FirstOrDefault(x => !x.isDog && Field<Interactable>(x, "theInteractable") != null
-            && Field<int>(x, "talkCount") == 0 && x.currentState == Person.PersonStates.STATE_WALKING)) == null) Wait(0.5);
-        SetField(p, "generosity", generosity);
-        Beside(p);
-        return p;
-    }
-
     /// <summary>Runs S seconds; the last text a passer-by said in a bubble, or null.</summary>
     static string Reply(double seconds)
     {

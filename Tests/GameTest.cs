@@ -73,6 +73,17 @@ public abstract class GameTest : IDisposable
         Engine.Frame();
     }
 
+    /// <summary>A passer-by the manager sent, not yet talked to, with this generosity, beside him.</summary>
+    protected static Person Passerby(float generosity)
+    {
+        Person p;
+        while ((p = UnityEngine.Object.FindObjectsOfType<Person>().FirstOrDefault(x => !x.isDog && Field<Interactable>(x, "theInteractable") != null
+            && Field<int>(x, "talkCount") == 0 && x.currentState == Person.PersonStates.STATE_WALKING)) == null) Wait(0.5);
+        SetField(p, "generosity", generosity);
+        Beside(p);
+        return p;
+    }
+
     protected static void ClickOn(Component c) { Program.ClickAt(c.transform.position.x, c.transform.position.y); }
 
     protected static void NoErrors() { Assert.Equal(new string[0], Engine.Errors.ToArray()); }

@@ -231,10 +231,7 @@ public class NightsAndSavingTests : GameTest
         Assert.Equal("RESET GAME", TextOf("ResetText"));
         Wait(2);
         // reset while he begs
-        Person p;
-        while ((p = Object.FindObjectsOfType<Person>().FirstOrDefault(x => !x.isDog)) == null) Wait(0.5);
-        Beside(p);
-        ClickOn(p);
+        ClickOn(Passerby(60));
         Wait(0.5);
         Program.Button("MenuButton");
         Wait(2);
